@@ -11,7 +11,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class VhscTests
+public class VhscTests : IDisposable
 {
     private readonly StringWriter _log = new StringWriter();
     private readonly HttpListener _listener = new HttpListener();
@@ -26,6 +26,11 @@ public class VhscTests
         probe.Stop();
         _listener.Prefixes.Add(_url);
         _listener.Start();
+    }
+
+    public void Dispose()
+    {
+        _listener.Close();
     }
 
     [Fact]
